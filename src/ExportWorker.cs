@@ -11,6 +11,11 @@ using System.Reflection;
 namespace TagFlo
 {
     /// <summary>
+    /// The services a photo can be exported to.
+    /// </summary>
+    public enum ExportType { flickr }
+
+    /// <summary>
     /// One queued export request: the target service, the photo and the longest edge in pixels it
     /// is shrunk to before sending.
     /// </summary>

@@ -5,6 +5,20 @@ namespace TagFlo
     using System.Windows.Data;
 
     /// <summary>
+    /// The filter types a smart set rule can use, as SmartSetDialog.BuildFilterList names them.
+    /// </summary>
+    public enum FilterType { Tag, Title, Subject, Comment, PhotoSet, Rating, IsoSpeed, ExposureTime, Aperture, FocalLength, CameraModel }
+
+    /// <summary>
+    /// The comparisons a smart set rule can use, as SmartSetDialog.BuildFilterList names them.
+    /// </summary>
+    public enum ComparisonType
+    {
+        @is, isNot, contains, doesntContain, startsWith, endsWith, areEmpty, arentEmpty, isEmpty, isNotEmpty,
+        isGreaterThan, isLessThan, isGreaterThanOrEqualTo, isLessThanOrEqualTo
+    }
+
+    /// <summary>
     /// Shows a filter type's enum name for a boxed int; the value must be an int, not the enum
     /// itself.
     /// </summary>

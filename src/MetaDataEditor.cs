@@ -314,7 +314,7 @@ namespace TagFlo
             photoEncoder.Frames.Add(photoFrame);
 
             // The fixed name means any existing temp.jpg in that folder is overwritten.
-            using (Stream tmpStream = File.Open(Path.GetDirectoryName(path) + "\\temp.jpg", FileMode.Create, FileAccess.ReadWrite))
+            using (Stream tmpStream = File.Open(System.IO.Path.GetDirectoryName(path) + "\\temp.jpg", FileMode.Create, FileAccess.ReadWrite))
             {
                 photoEncoder.Save(tmpStream);
             }
@@ -340,7 +340,7 @@ namespace TagFlo
                 // target.
                 if (File.Exists(path))
                     File.Delete(path);
-                File.Move(Path.GetDirectoryName(path) + "\\temp.jpg", path);
+                File.Move(System.IO.Path.GetDirectoryName(path) + "\\temp.jpg", path);
             }
         }
             

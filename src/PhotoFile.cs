@@ -70,7 +70,7 @@ namespace TagFlo
             {
                 // Both streams are disposed before the Delete and Move below, which need the file
                 // unlocked.
-                using (FileStream tmpFile = new FileStream(Path.GetDirectoryName(path) + "\\temp.jpg", FileMode.Create))
+                using (FileStream tmpFile = new FileStream(System.IO.Path.GetDirectoryName(path) + "\\temp.jpg", FileMode.Create))
                 using (Stream imageStreamSource = File.Open(path, FileMode.Open, FileAccess.Read))
                 {
                     BitmapDecoder decoder = BitmapDecoder.Create(imageStreamSource, createOptions, BitmapCacheOption.None);
@@ -81,7 +81,7 @@ namespace TagFlo
                     tmpFile.Flush();
                 }
                 System.IO.File.Delete(path);
-                System.IO.File.Move(Path.GetDirectoryName(path) + "\\temp.jpg", path);
+                System.IO.File.Move(System.IO.Path.GetDirectoryName(path) + "\\temp.jpg", path);
             }
             catch (Exception e)
             {

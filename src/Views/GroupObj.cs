@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace TagFlo.Views
 {
@@ -88,5 +89,43 @@ namespace TagFlo.Views
         #region INotifyPropertyChanged Members
         public event PropertyChangedEventHandler PropertyChanged;
         #endregion
+    }
+
+
+    /// <summary>
+    /// One folder of the folder tree with its sub-folders.
+    /// </summary>
+    public class HierarchyPath
+    {
+        public Path Path
+        {
+            get;
+            set;
+        }
+
+        public IEnumerable<HierarchyPath> Childs
+        {
+            get;
+            set;
+        }
+    }
+
+    public static class LinqExtensionMethods
+    {
+        /// <summary>
+        /// Turns the flat list of folders into a tree: the folders without a parent are the roots,
+        /// and each folder's sub-folders are its Childs.
+        /// </summary>
+        public static IEnumerable<HierarchyPath> AsPathHierarchy(this IEnumerable<Path> paths)
+        {
+            return AsPathHierarchy(paths, null);
+        }
+
+        private static IEnumerable<HierarchyPath> AsPathHierarchy(IEnumerable<Path> paths, Path parent)
+        {
+            return paths.Where(p => p.Parent == parent).
+                Select(p => new HierarchyPath() { Path = p, Childs = AsPathHierarchy(paths, p) }).
+                ToList();
+        }
     }
 }
