@@ -114,6 +114,8 @@ namespace TagFlo
 
             //Create the main dataBinding objects
             photoEntities = new PhotoDBEntities();
+            if (!photoEntities.DatabaseExists())
+                photoEntities.CreateDatabase();
 
 			
 			// Photos are loaded with their Tags and PhotoSets so that the tag tree and the set

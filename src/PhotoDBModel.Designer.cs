@@ -2,6 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+[assembly: global::System.Data.Objects.DataClasses.EdmSchemaAttribute()]
+#region EDM Relationship Metadata
+
+[assembly: global::System.Data.Objects.DataClasses.EdmRelationshipAttribute("PhotoDBModel", "FK_Photos_Paths", "Paths", global::System.Data.Metadata.Edm.RelationshipMultiplicity.ZeroOrOne, typeof(global::TagFlo.Path), "Photos", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.Photo))]
+[assembly: global::System.Data.Objects.DataClasses.EdmRelationshipAttribute("PhotoDBModel", "FK__Paths__0000000000000404", "Paths", global::System.Data.Metadata.Edm.RelationshipMultiplicity.ZeroOrOne, typeof(global::TagFlo.Path), "Paths1", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.Path))]
+[assembly: global::System.Data.Objects.DataClasses.EdmRelationshipAttribute("PhotoDBModel", "FK_SmartSetFilters_SmartSets", "SmartSets", global::System.Data.Metadata.Edm.RelationshipMultiplicity.ZeroOrOne, typeof(global::TagFlo.SmartSet), "SmartSetFilters", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.SmartSetFilter))]
+[assembly: global::System.Data.Objects.DataClasses.EdmRelationshipAttribute("PhotoDBModel", "PhotoSetPhoto_Mappings", "PhotoSets", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.PhotoSet), "Photos", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.Photo))]
+[assembly: global::System.Data.Objects.DataClasses.EdmRelationshipAttribute("PhotoDBModel", "PhotoTag_Mappings", "Photos", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.Photo), "Tags", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.Tag))]
+[assembly: global::System.Data.Objects.DataClasses.EdmRelationshipAttribute("PhotoDBModel", "TagSetTag_Mappings", "TagSets", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.TagSet), "Tags", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(global::TagFlo.Tag))]
+
+#endregion
+
 namespace TagFlo
 {
     #region Contexts
