@@ -555,6 +555,14 @@ namespace TagFlo
         partial void TagIDChanging(int value);
         partial void TagIDChanged();
 
+        /// <summary>
+        /// The tag's name, which is what a tree item showing the tag gives as its header text.
+        /// </summary>
+        public override string ToString()
+        {
+            return TagName;
+        }
+
         #endregion
 
         #region Navigation Properties
