@@ -367,6 +367,15 @@ namespace TagFlo
                     case "is":
                         photoFilter = PredicateBuilder.And(photoFilter, p => p.PhotoSets.Any(ps => ps.PhotoSetName == photoSetName));
                         break;
+                    case "is not":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => !p.PhotoSets.Any(ps => ps.PhotoSetName == photoSetName));
+                        break;
+                    case "starts with":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.PhotoSets.Any(ps => ps.PhotoSetName.StartsWith(photoSetName)));
+                        break;
+                    case "ends with":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.PhotoSets.Any(ps => ps.PhotoSetName.EndsWith(photoSetName)));
+                        break;
                 }
 
                 return photoFilter;
@@ -378,8 +387,25 @@ namespace TagFlo
 
                 switch (filterSetting.FilterComparison)
                 {
+                    // A photo contains a tag when the tag is one of its own, as with "is".
                     case "is":
+                    case "contains":
                         photoFilter = PredicateBuilder.And(photoFilter, p => p.Tags.Any(t => t.TagName == tag));
+                        break;
+                    case "doesn't contain":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => !p.Tags.Any(t => t.TagName == tag));
+                        break;
+                    case "starts with":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.Tags.Any(t => t.TagName.StartsWith(tag)));
+                        break;
+                    case "ends with":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.Tags.Any(t => t.TagName.EndsWith(tag)));
+                        break;
+                    case "are empty":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => !p.Tags.Any());
+                        break;
+                    case "aren't empty":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.Tags.Any());
                         break;
                 }
 
@@ -409,8 +435,29 @@ namespace TagFlo
                 var propertyIdExpression = Expression.Parameter(typeof(Photo), "p");
                 Expression propertyMemberExpression = Expression.PropertyOrField(propertyIdExpression, filterSetting.ColumnName);
                 propertyMemberExpression = Expression.Convert(propertyMemberExpression, filterSetting.FilterValue.GetType());
+                // A photo without the value matches only "doesn't contain", "is empty" and "is not".
+                var isNull = Expression.Equal(propertyMemberExpression, Expression.Constant(null, typeof(string)));
+                var notNull = Expression.NotEqual(propertyMemberExpression, Expression.Constant(null, typeof(string)));
                 switch (filterSetting.FilterComparison)
                 {
+                    case "contains":
+                        binaryExpression = Expression.AndAlso(notNull, Expression.Call(propertyMemberExpression, "Contains", null, propertyConstant));
+                        break;
+                    case "doesn't contain":
+                        binaryExpression = Expression.OrElse(isNull, Expression.Not(Expression.Call(propertyMemberExpression, "Contains", null, propertyConstant)));
+                        break;
+                    case "starts with":
+                        binaryExpression = Expression.AndAlso(notNull, Expression.Call(propertyMemberExpression, "StartsWith", null, propertyConstant));
+                        break;
+                    case "ends with":
+                        binaryExpression = Expression.AndAlso(notNull, Expression.Call(propertyMemberExpression, "EndsWith", null, propertyConstant));
+                        break;
+                    case "is empty":
+                        binaryExpression = Expression.OrElse(isNull, Expression.Equal(propertyMemberExpression, Expression.Constant("")));
+                        break;
+                    case "is not empty":
+                        binaryExpression = Expression.AndAlso(notNull, Expression.NotEqual(propertyMemberExpression, Expression.Constant("")));
+                        break;
                     case "is greater than":
                         binaryExpression = Expression.GreaterThan(propertyMemberExpression, propertyConstant);
                         break;
@@ -441,10 +488,11 @@ namespace TagFlo
             {
                 int value = Int32.Parse(filterSetting.FilterValue);
                 BinaryExpression binaryExpression = null;
-                var propertyConstant = Expression.Constant(value);
+                // Compared as nullable, so a photo without the value matches only "is not".
+                var propertyConstant = Expression.Constant(value, typeof(int?));
                 var propertyIdExpression = Expression.Parameter(typeof(Photo), "p");
                 Expression propertyMemberExpression = Expression.PropertyOrField(propertyIdExpression, filterSetting.ColumnName);
-                propertyMemberExpression = Expression.Convert(propertyMemberExpression, value.GetType());
+                propertyMemberExpression = Expression.Convert(propertyMemberExpression, typeof(int?));
                 switch (filterSetting.FilterComparison)
                 {
                     case "is greater than":
@@ -477,10 +525,10 @@ namespace TagFlo
             {
                 short value = Int16.Parse(filterSetting.FilterValue);
                 BinaryExpression binaryExpression = null;
-                var propertyConstant = Expression.Constant(value);
+                var propertyConstant = Expression.Constant(value, typeof(short?));
                 var propertyIdExpression = Expression.Parameter(typeof(Photo), "p");
                 Expression propertyMemberExpression = Expression.PropertyOrField(propertyIdExpression, filterSetting.ColumnName);
-                propertyMemberExpression = Expression.Convert(propertyMemberExpression, value.GetType());
+                propertyMemberExpression = Expression.Convert(propertyMemberExpression, typeof(short?));
                 switch (filterSetting.FilterComparison)
                 {
                     case "is greater than":
@@ -559,6 +607,9 @@ namespace TagFlo
                             photoFilter = this.TagFilter( filterSetting, photoFilter );
                             break;
 
+                        case "Title":
+                        case "Subject":
+                        case "Comment":
                         case "CameraModel":
                             photoFilter = this.StringFilter( filterSetting, photoFilter );
                             break;

@@ -40,7 +40,6 @@ namespace TagFlo
 
         private ThreadedObservableCollection<Photo> photoCollection;
         private ThreadedObservableCollection<PhotoSet> photoSetCollection;
-        private string currentPhotoSetName;
         private PhotoSet currentPhotoSet;
 
         public SetListBox()
@@ -225,15 +224,21 @@ namespace TagFlo
 
         public void RemoveSetButton_Click(object sender, RoutedEventArgs e)
         {
-            if (currentPhotoSetName != null)
+            if (currentPhotoSet != null)
             {
                 ComboBox cmb = (ComboBox)this.Template.FindName("PhotoSetComboBox", this);
 
                 if (MessageBox.Show("Do you wish to remove the Set List: " + cmb.Text, "Remove Set List",
                 MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
+                    // Deleting the set also removes its links to its photos, which were loaded
+                    // when the set was chosen.
+                    photoEntities.DeleteObject(currentPhotoSet);
+                    photoEntities.SaveChanges();
+                    photoSetCollection.Remove(currentPhotoSet);
+                    this.DataContext = null;
                     RaiseEvent(new RoutedEventArgs(PhotoSetChangeEvent, this));
-                    currentPhotoSetName = null;
+                    currentPhotoSet = null;
 
                 }
 

@@ -10,12 +10,13 @@ namespace TagFlo
     public partial class SmartSetDialog : Window
     {
         private PhotoDBEntities photoEntities;
-        public void BuildComparisonComboBox()
+        public void BuildComparisonComboBox(FilterDescription filterDescription)
         {
-            foreach(string name in Enum.GetNames(typeof(ComparisonType)))
+            ComparisonComboBox.Items.Clear();
+            foreach(ComparisonDecription comparison in filterDescription.ComparisonList)
             {
                 ComboBoxItem c = new ComboBoxItem();
-                c.Content = name;
+                c.Content = comparison.Name;
                 ComparisonComboBox.Items.Add(c);
             }
         }
@@ -181,6 +182,7 @@ namespace TagFlo
         private void FilterTypeComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             FilterDescription ft = (FilterDescription)FilterTypeComboBox.SelectedItem;
+            BuildComparisonComboBox(ft);
         }
     }
 }

@@ -471,7 +471,8 @@ namespace TagFlo.Views
 
         void PathSelected(object sender, RoutedEventArgs e)
         {
-            
+            // Selecting the Path header itself selects no folder.
+            if (SelectedItem.GetType() != typeof(HierarchyPath)) return;
             SmartSetFilter sFilter = new SmartSetFilter();
             FilterSetting fs;
             Collection<FilterSetting> filters = new Collection<FilterSetting>();
