@@ -37,8 +37,8 @@ namespace TagFlo
             parent = mWindow;
             this.tagCollection = parent.tagCollection;
             this.photoCollection = parent.photoCollection;
-            //Have to create a new object so it doesn't create one in another thread later on
-            photoEntities = new PhotoDBEntities();
+            // The window's context, so the photo looked up here is the one shown on screen.
+            photoEntities = parent.photoEntities;
             work = new Queue<MetaDataWorkItem>();
         }
 
@@ -49,8 +49,8 @@ namespace TagFlo
         }
 
         /// <summary>
-        /// Changes both the in-memory photo shown in the UI and the tracked entity, then saves. A
-        /// null photo is logged and skipped, but a null dbPhoto is not checked.
+        /// Changes the photo shown in the UI, which is also the entity the window's context tracks,
+        /// then saves. A null photo is logged and skipped, but a null dbPhoto is not checked.
         /// </summary>
         private void ChangeDBValue(Photo photo, Photo dbPhoto, string element, object value)
         {
@@ -73,11 +73,6 @@ namespace TagFlo
                         if (t != null)
                         {
                             photo.Tags.Remove(t);
-
-                            // The entity from the context is needed here because the UI-side Tag
-                            // object is not the one attached to dbPhoto.
-                            t = photoEntities.Tags.Where("it.TagName = @tagName", new ObjectParameter("tagName", tag)).FirstOrDefault();
-                            dbPhoto.Tags.Remove(t);
                         }
                     }
                     photoEntities.SaveChanges();
@@ -106,13 +101,6 @@ namespace TagFlo
                                 this.tagCollection.Add(t);
                             }
                             dbPhoto.Tags.Add(t);
-                            // The UI photo gets its own Tag object rather than the tracked entity,
-                            // which keeps the context's graph apart from the UI collection.
-                            t = new Tag();
-                            t.TagName = tag;
-                            t.TagType = 0;
-                            t.ParentTagID = 0;
-                            photo.Tags.Add(t);
                         }
                     }
 
@@ -160,8 +148,6 @@ namespace TagFlo
                 case "Tag":
 
                     // Tags are only appended to the file's keywords and duplicates are skipped.
-                    // Removing tags is not handled here, so a "RemoveTag" item leaves the file
-                    // unchanged.
                     string[] tags =  ((string)value).Split(new string[] { ", "}, StringSplitOptions.RemoveEmptyEntries);
 
                     List<string> cTags;
@@ -194,6 +180,12 @@ namespace TagFlo
                     }
 
                     meta.Keywords = new System.Collections.ObjectModel.ReadOnlyCollection<string>(cTags);
+                    break;
+                case "RemoveTag":
+                    // Takes each named tag out of the file's keywords; names it lacks are skipped.
+                    string[] rTags = ((string)value).Split(new string[] { ", " }, StringSplitOptions.RemoveEmptyEntries);
+                    if (meta.Keywords != null)
+                        meta.Keywords = new System.Collections.ObjectModel.ReadOnlyCollection<string>(meta.Keywords.Where(k => !rTags.Contains(k)).ToList());
                     break;
                 case "Title":
                     meta.Title = (string)value;
