@@ -449,6 +449,7 @@ namespace TagFlo
             result.Tags.Clear();
             result.PhotoSets.Clear();
             photoEntities.DeleteObject(result);
+            photoCollection.Remove(result);
             photoEntities.SaveChanges();
             OnFileChanged(EventArgs.Empty);
         }
@@ -624,9 +625,11 @@ namespace TagFlo
             if (r == null)
             {
                 DirectoryInfo di = new DirectoryInfo(dirPath);
-                // Throws for a drive root, whose Parent is null.
-                String parentPath = di.Parent.FullName;
-                Path parentPathObj = photoEntities.Paths.Where("it.FullPath = @fullPath", new ObjectParameter("fullPath", parentPath)).FirstOrDefault();
+                // A drive root has no parent, so it becomes a root path like a folder whose parent
+                // is not tracked.
+                Path parentPathObj = null;
+                if (di.Parent != null)
+                    parentPathObj = photoEntities.Paths.Where("it.FullPath = @fullPath", new ObjectParameter("fullPath", di.Parent.FullName)).FirstOrDefault();
                 r = Path.New();
                 r.FullPath = di.FullName;
 

@@ -167,7 +167,8 @@ namespace TagFlo.Views
         /// <summary>
         /// Rebinds the value lists of the camera-setting, rating and tag headers by matching on
         /// header text, so these strings must stay identical to the ones used in
-        /// SelectTreeView_Build. Unlike the build step, the lists rebound here are not sorted.
+        /// SelectTreeView_Build, then rebuilds the Path and Date branches. Unlike the build step,
+        /// the lists rebound here are not sorted.
         /// </summary>
         public void SelectTreeView_Update()
         {
@@ -196,7 +197,7 @@ namespace TagFlo.Views
                             item.ItemsSource = photoCollection.AsBindable().Select(p => p.LensAperture.ToString()).Distinct();
                             break;
                         case "Camera Model":
-                            item.ItemsSource = photoCollection.AsBindable().Select(p => p.CameraModel).Distinct();
+                            item.ItemsSource = photoCollection.AsBindable().Where(p => p.CameraModel != null).Select(p => p.CameraModel).Distinct();
                             break;
                         case "Rating":
                             item.ItemsSource = new List<string> { "0", "1", "2", "3", "4", "5" };
@@ -209,6 +210,7 @@ namespace TagFlo.Views
                     }
                 }
             }
+            DateAndPathItems_Build();
         }
 
         /// <summary>
@@ -254,6 +256,30 @@ namespace TagFlo.Views
                 }
             }
         }
+        /// <summary>
+        /// Binds the Path and Date branches to the folders and photos as they are now.
+        /// </summary>
+        private void DateAndPathItems_Build()
+        {
+            //Build Path items
+            IEnumerable<HierarchyPath> hiPaths = LinqExtensionMethods.AsPathHierarchy(pathCollection.ToList());
+            PathTreeViewItem.ItemsSource = hiPaths;
+
+            //Build Date items
+            List<MonthGroup> months = photoCollection.
+                ToList().
+                GroupBy(p => new { Month = p.DateTaken.Value.ToString("MMMM"), Year = p.DateTaken.Value.Year.ToString(), MonthNum = p.DateTaken.Value.Month }, p => p.DateTaken.Value.ToString("dd MMM yyyy")).
+                Select(gr => new MonthGroup() { Month = gr.Key.Month, Year = gr.Key.Year, MonthNum = gr.Key.MonthNum, Dates = gr.Distinct() }).ToList();
+
+            // Nests the month groups under their year, giving Year > Month > Day.
+            List<YearGroup> years = months.
+                GroupBy(p => new { Year = p.Year }).
+                Select(gr => new YearGroup() { Year = gr.Key.Year, MonthGroups = gr }).
+                ToList();
+
+            DateTreeViewItem.ItemsSource = years;
+        }
+
         /// <summary>
         /// Must run before any of the *_Update methods, because it takes the shared collections and
         /// the entity context from the main window; until then those fields are null. Each call
@@ -303,7 +329,7 @@ namespace TagFlo.Views
             imageSource = new Uri("pack://application:,,,/Icons/camera.png", UriKind.Absolute);
             spItem = new SelectionPanelItem("Camera Model", imageSource);
             spItem.AddHandler(SelectionPanelItem.SelectedEvent, new RoutedEventHandler(SelectionPanelItemSelected));
-            spItem.ItemsSource = photoCollection.OrderBy(p => p.CameraModel).AsBindable().Select(p => p.CameraModel).Distinct();
+            spItem.ItemsSource = photoCollection.Where(p => p.CameraModel != null).OrderBy(p => p.CameraModel).AsBindable().Select(p => p.CameraModel).Distinct();
             spItem.ItemTemplate = (DataTemplate)this.Resources["CameraModelTemplate"];
             this.Items.Add(spItem);
             //Build Rating items            
@@ -336,24 +362,8 @@ namespace TagFlo.Views
             spItem.ItemsSource = photoEntities.SmartSets.Select(s => s.SmartSetName).Distinct();
             this.Items.Add(spItem);
 
-            //Build Path items
-            IEnumerable<HierarchyPath> hiPaths = LinqExtensionMethods.AsPathHierarchy(pathCollection.ToList());
-            PathTreeViewItem.ItemsSource = hiPaths;
+            DateAndPathItems_Build();
             PathTreeViewItem.AddHandler(SelectionPanelItem.SelectedEvent, new RoutedEventHandler(PathSelected));
-
-            //Build Date items
-            List<MonthGroup> months = photoCollection.
-                ToList().
-                GroupBy(p => new { Month = p.DateTaken.Value.ToString("MMMM"), Year = p.DateTaken.Value.Year.ToString(), MonthNum = p.DateTaken.Value.Month }, p => p.DateTaken.Value.ToString("dd MMM yyyy")).
-                Select(gr => new MonthGroup() { Month = gr.Key.Month, Year = gr.Key.Year, MonthNum = gr.Key.MonthNum, Dates = gr.Distinct() }).ToList();
-
-            // Nests the month groups under their year, giving Year > Month > Day.
-            List<YearGroup> years = months.
-                GroupBy(p => new { Year = p.Year }).
-                Select(gr => new YearGroup() { Year = gr.Key.Year, MonthGroups = gr }).
-                ToList();
-
-            DateTreeViewItem.ItemsSource = years;
             DateTreeViewItem.AddHandler(SelectionPanelItem.SelectedEvent, new RoutedEventHandler(DateItemSelected));
         }
 
