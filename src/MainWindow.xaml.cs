@@ -434,55 +434,59 @@ namespace TagFlo
 					default:
 						break;
 					case 0:
-						// Each case re-queries the database and replaces photoCollection, so rows
-						// added since the last load also appear. PhotoSetListBox and the filter
-						// still hold the old collection instance.
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.DateTaken).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						// Each case re-queries the database and refills the one photoCollection that
+						// the workers, the filter and PhotoSetListBox share, so rows added since
+						// the last load also appear.
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.DateTaken).ToList());
 						orderBy.OrderBy = "Date";
 						break;
 					case 1:
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.Rating).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.Rating).ToList());
 						orderBy.OrderBy = "Rating";
 						break;
 					case 2:
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.IsoSpeed).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.IsoSpeed).ToList());
 						orderBy.OrderBy = "IsoSpeed";
 						break;
 					case 3:
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.ExposureTime).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.ExposureTime).ToList());
 						orderBy.OrderBy = "ExposureTime";
 						break;
 					case 4:
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.FocalLength).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.FocalLength).ToList());
 						orderBy.OrderBy = "FocalLength";
 						break;
 					case 5:
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.LensAperture).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.LensAperture).ToList());
 						orderBy.OrderBy = "LensAperture";
 						break;
 					case 6:
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.CameraModel).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.CameraModel).ToList());
 						orderBy.OrderBy = "CameraModel";
 						break;
 					case 7:
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.Width).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.Width).ToList());
 						orderBy.OrderBy = "Width";
 						break;
 					case 8:
-						photoCollection = new ThreadedObservableCollection<Photo>(Dispatcher, photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.Height).ToList());
-						PhotoListBox.DataContext = photoCollection;
+						PhotoCollection_Refill(photoEntities.Photos.Include("Tags").Include("PhotoSets").OrderBy(p => p.Height).ToList());
 						orderBy.OrderBy = "Height";
 						break;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Refills photoCollection in the given order, then applies the panel's selection again so
+		/// the grid shows the selected photos in that order.
+		/// </summary>
+		private void PhotoCollection_Refill(List<Photo> photos)
+		{
+			photoCollection.Clear();
+			foreach (Photo p in photos)
+				photoCollection.Add(p);
+			if (PhotoSelectionPanel.Filters != null)
+				PhotoSelectionPanel_FilterChanged(this, null);
 		}
 		#endregion
 		#region LargeImageViewer
@@ -507,7 +511,7 @@ namespace TagFlo
             {
                 Photo photo = (Photo)item.Content;
                 LargeImageViewer.Visibility = Visibility.Visible;
-                System.Windows.Input.Keyboard.Focus(LargeImageViewer);
+                System.Windows.Input.Keyboard.Focus(LargeImageViewer.ImageViewerBorder);
                 LargeImageViewer.LoadImage(photo.FullFilename);
             }
 		}
@@ -732,25 +736,24 @@ namespace TagFlo
 					TagSet s = (TagSet)TagSetComboBox.SelectedItem;
 					tagSetList.Clear();
 					int cnt = 0;
+                    for (int i = 0; i < 12; i++)
+                        InputBindings.Remove(tagInputBindings[i]);
                     // Tag n in the set is bound to function key F(n+1), so only the first 12 tags
-                    // can have keys. A thirteenth tag would index past tagInputBindings and throw.
-                    // A tag with an empty name removes the binding for its slot instead of adding
-                    // it.
+                    // have keys; the rest get a button alone. A tag with an empty name leaves its
+                    // slot unbound.
                     foreach (Tag t in s.Tags)
                     {
                         string name = t.TagName;
                         if (name.Length > 0)
                         {
-                            String functionName = "F" + (cnt + 1).ToString();
+                            String functionName = cnt < 12 ? "F" + (cnt + 1).ToString() : "";
                             tagSetList.Add(name, functionName);
-                            tagInputBindings[cnt].CommandParameter = name;
-                            // Adding a binding that is already present adds a second copy.
-                            // Re-running this for the same set therefore stacks duplicates in
-                            // InputBindings.
-                            InputBindings.Add(tagInputBindings[cnt]);
+                            if (cnt < 12)
+                            {
+                                tagInputBindings[cnt].CommandParameter = name;
+                                InputBindings.Add(tagInputBindings[cnt]);
+                            }
                         }
-                        else
-                            InputBindings.Remove(tagInputBindings[cnt]);
                         cnt++;
                     }
                 }
@@ -772,9 +775,12 @@ namespace TagFlo
 		{
 			TagDialog tagDialog = new TagDialog();
 			tagDialog.ShowDialog();
-			// The tag set source is reassigned after the dialog closes, so edits made there are
-			// queried again.
-			TagSetComboBox.DataContext = photoEntities.TagSets.Include("Tags");
+			// The dialog saved through its own context, so the sets are read as saved through a
+			// new one, and the chosen set is chosen again.
+			TagSet selectedSet = TagSetComboBox.SelectedItem as TagSet;
+			TagSetComboBox.DataContext = new PhotoDBEntities().TagSets.Include("Tags");
+			if (selectedSet != null)
+				TagSetComboBox.SelectedItem = TagSetComboBox.Items.Cast<TagSet>().FirstOrDefault(ts => ts.TagSetID == selectedSet.TagSetID);
 			TagSetButtonUpdate();
 		}
 

@@ -88,10 +88,10 @@ namespace TagFlo
         #region Photoset/List Methods 
 
         /// <summary>
-        /// One context per list, so sets and photos added here are tracked and saved by this
-        /// context alone.
+        /// The window's context, taken on Loaded, so a photo added to a set here is the photo the
+        /// window shows and lists the set at once.
         /// </summary>
-        private PhotoDBEntities photoEntities = new PhotoDBEntities();
+        private PhotoDBEntities photoEntities;
 
         private void UpdateSetListNames()
         {
@@ -214,6 +214,7 @@ namespace TagFlo
         /// </summary>
         private void OnInit(object sender, EventArgs e)
         {
+            photoEntities = ((MainWindow)Window.GetWindow(this)).photoEntities;
             // Sets come with their photos eagerly loaded, so PhotoExists can scan them without
             // further queries.
             photoSetCollection = new ThreadedObservableCollection<PhotoSet>(this.Dispatcher,

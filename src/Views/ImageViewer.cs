@@ -31,10 +31,9 @@ namespace TagFlo.Views
             // decodes at full size.
             if (width > 0) //propsize didn't return 
             {
-                // Setting both decode sizes can stretch the image to the control's aspect ratio;
-                // for example, 4000x3000 decoded into an 800x800 control gives 800x800 pixels.
+                // Only the width is set, so the image keeps its own aspect ratio whatever shape
+                // the previous image left the control in.
                 _src.DecodePixelWidth = (int)width;
-                _src.DecodePixelHeight = (int)height;
             }
 
             _src.StreamSource = _ms;
