@@ -731,13 +731,14 @@ namespace TagFlo
 		{
 			if (TagSetComboBox.SelectedItem != null)
 			{
+				tagSetList.Clear();
+				//empty out the tagSetcollection
+                for (int i = 0; i < 12; i++)
+                    InputBindings.Remove(tagInputBindings[i]);
 				if (TagSetComboBox.SelectedItem.GetType() == typeof(TagSet))
 				{
 					TagSet s = (TagSet)TagSetComboBox.SelectedItem;
-					tagSetList.Clear();
 					int cnt = 0;
-                    for (int i = 0; i < 12; i++)
-                        InputBindings.Remove(tagInputBindings[i]);
                     // Tag n in the set is bound to function key F(n+1), so only the first 12 tags
                     // have keys; the rest get a button alone. A tag with an empty name leaves its
                     // slot unbound.
@@ -757,13 +758,6 @@ namespace TagFlo
                         cnt++;
                     }
                 }
-                else
-				{
-					tagSetList.Clear();
-					//empty out the tagSetcollection
-                    for (int i = 0; i < 12; i++)
-                        InputBindings.Remove(tagInputBindings[i]);
-				}
 			}
 		}
 
