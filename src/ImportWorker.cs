@@ -294,8 +294,9 @@ namespace TagFlo
                                 // New tags from file metadata are always top-level generic tags.
                                 t.ParentTagID = 0;
                                 photoEntities.AddToTags(t);
-                                tagCollection.Add(t);
                             }
+                            if (!tagCollection.Contains(t))
+                                tagCollection.Add(t);
                             p.Tags.Add(t);
                         }
                     }

@@ -729,12 +729,12 @@ namespace TagFlo
 		#region Tagsets and quickbuttons
 		private void TagSetButtonUpdate()
 		{
+			//empty out the tagSetcollection, so that no set chosen leaves no buttons and no keys
+			tagSetList.Clear();
+            for (int i = 0; i < 12; i++)
+                InputBindings.Remove(tagInputBindings[i]);
 			if (TagSetComboBox.SelectedItem != null)
 			{
-				tagSetList.Clear();
-				//empty out the tagSetcollection
-                for (int i = 0; i < 12; i++)
-                    InputBindings.Remove(tagInputBindings[i]);
 				if (TagSetComboBox.SelectedItem.GetType() == typeof(TagSet))
 				{
 					TagSet s = (TagSet)TagSetComboBox.SelectedItem;

@@ -96,10 +96,11 @@ namespace TagFlo
                                 t.ParentTagID = 0;
 
                                 this.photoEntities.AddToTags(t);
-                                // A new tag is also added to the shared tag list so it shows up
-                                // without a reload.
-                                this.tagCollection.Add(t);
                             }
+                            // A new tag, or one saved elsewhere (the tag set dialog), is also added
+                            // to the shared tag list so it shows up without a reload.
+                            if (!this.tagCollection.Contains(t))
+                                this.tagCollection.Add(t);
                             dbPhoto.Tags.Add(t);
                         }
                     }
