@@ -38,9 +38,15 @@ namespace TagFlo
 	        XmlSerializer x = new XmlSerializer(typeof(Configuration));
 
 	        StreamReader reader = File.OpenText(file);
-            Configuration c = (Configuration)x.Deserialize(reader);
-
-	        reader.Close();
+            Configuration c;
+            try
+            {
+                c = (Configuration)x.Deserialize(reader);
+            }
+            finally
+            {
+                reader.Close();
+            }
 
 	        return c;
         }

@@ -106,7 +106,7 @@ namespace TagFlo
 
         /// <summary>
         /// Writes a resized JPEG beside the program's executable under the photo's own file name
-        /// and returns that path, even when resizing fails.
+        /// and returns that path; a failure to resize or write it is thrown.
         /// </summary>
         private string ResizePhoto(string path, Int32 maxEdge)
         {
@@ -169,13 +169,15 @@ namespace TagFlo
             catch (Exception ex)
             {
                 String s = ex.Message;
+                throw;
             }
             return FilterFilename;
 
         }
         /// <summary>
         /// The temporary resized file is deleted after the upload whether it succeeded or not;
-        /// failures are reported to the window instead of thrown.
+        /// upload failures are reported to the window instead of thrown, and a resize failure is
+        /// thrown to UpdateExportThread, which reports it.
         /// </summary>
         private void FlickrExport(Photo p, Int32 maxEdge)
         {
@@ -208,7 +210,6 @@ namespace TagFlo
                parent.AddExportErrorUpdate("Error Exprorting: " + p.Filename + "\n - " + s);
             }
 
-            // Throws if ResizePhoto returned a path it never wrote, which ends this export item.
             fi.Delete();
         }
         /// <summary>
@@ -282,8 +283,13 @@ namespace TagFlo
                                 bHaveItems = true;
                         }
                     }
-                        catch
-                        { } 
+                        catch (Exception e) when (!(e is ThreadAbortException))
+                        {
+                            // The failed item is reported and the stack is checked again, so
+                            // the items behind it are still exported.
+                            parent.AddExportErrorUpdate("Error Exprorting: " + exp.ExportPhoto.Filename + "\n - " + e.Message);
+                            bHaveItems = true;
+                        } 
                     } while (bHaveItems);
 
                     Thread.Sleep(1000);

@@ -240,6 +240,8 @@ namespace TagFlo
                 catch (Exception ex)
                 {
                     Trace.WriteLine("Error adding Image File related metadata: " + ex.Message);
+                    // Without its path, dates and thumbnail the photo is not saved.
+                    throw;
                 }
 
                 //Camera Specfic Metadata
@@ -446,7 +448,9 @@ namespace TagFlo
         {
             Photo result = photoEntities.Photos.Where("it.FullFilename = @fullFilename", new ObjectParameter("fullFilename", removeFile)).FirstOrDefault();
             Trace.WriteLine("Removing File From DB: " + removeFile);
-            // A file not in the database gives a null result and throws here.
+            // A file not in the database, e.g. one queued twice by two scans, is already removed.
+            if (result == null)
+                return;
             result.Tags.Clear();
             result.PhotoSets.Clear();
             photoEntities.DeleteObject(result);

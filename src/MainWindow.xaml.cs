@@ -233,18 +233,21 @@ namespace TagFlo
 		{	
 			Trace.WriteLine("Closing threads");
 													
-			// All four threads are aborted before any is joined, so no thread blocks shutdown
-			// while another waits. Abort raises ThreadAbortException inside each worker, so work
-			// still queued in it is dropped rather than finished.
-			metaDataThread.Abort();					//force metadata thread to complete activity
+			// The metadata thread is told to finish and the other three are aborted before any is
+			// joined, so no thread blocks shutdown while another waits. The metadata thread writes
+			// the edits still queued in it; Abort raises ThreadAbortException inside the other
+			// workers, so work still queued in them is dropped rather than finished.
+			metaDataWorker.Finish();				//let metadata thread write its queued edits
 			importThread.Abort();                   // force import thread to complete activity
 			statusThread.Abort();					//force status thread to complete activity
 			exportThread.Abort();					//force export thread to complete activity
 
 			// The join order differs from the abort order. That does not matter because every
-			// thread has already been told to abort.
+			// thread has already been told to finish or abort. The metadata thread may still add a
+			// new tag to the tag list through this thread, so queued work runs while it is awaited.
 			importThread.Join();                    //wait for thread to complete
-			metaDataThread.Join();					//wait for thread to complete
+			while (!metaDataThread.Join(100))		//wait for thread to complete
+				Dispatcher.Invoke(DispatcherPriority.Background, new NoArgEventDelegate(delegate { }));
 			statusThread.Join();					//wait for thread to complete
 			exportThread.Join();					//wait for thread to complete
 
@@ -275,12 +278,12 @@ namespace TagFlo
 		private void Window_KeyDown(object sender, KeyEventArgs e)
 		{
 			UIElement element = Keyboard.FocusedElement as UIElement;
-            if (element.GetType() != typeof(TextBox))
+            if (element == null || element.GetType() != typeof(TextBox))
             {
                 // A copy of the key is re-raised as PreviewKeyDown on the photo grid, so shortcuts
                 // reach it from any control that is not a TextBox. The check is on the exact type,
-                // so a subclass of TextBox is still forwarded. If nothing has keyboard focus,
-                // element is null and GetType throws.
+                // so a subclass of TextBox is still forwarded, as is a key pressed with nothing,
+                // or a content element, focused.
                 KeyEventArgs eventArgs = new KeyEventArgs(e.KeyboardDevice, Keyboard.PrimaryDevice.ActiveSource, 0, e.Key);
                 eventArgs.RoutedEvent = Keyboard.PreviewKeyDownEvent;
                 PhotoListBox.RaiseEvent(eventArgs);

@@ -243,85 +243,97 @@ namespace TagFlo
         /// <summary>
         /// Writes the metadata into the existing file without re-encoding pixels. TrySave returns
         /// false when the file lacks room for it. An exception from TrySave is logged and counts as
-        /// a failure. The stream is closed before returning so Edit can replace the file.
+        /// a failure. The stream is closed before returning, or throwing, so Edit can replace the
+        /// file.
         /// </summary>
         private bool EditInplace(string element, object value)
         {
             bool success = false;
             FileStream stream = File.Open(path, FileMode.Open,
                                           FileAccess.ReadWrite);
-            BitmapDecoder decoder = BitmapDecoder.Create(stream,
-                                             BitmapCreateOptions.None,
-                                             BitmapCacheOption.Default);
-            InPlaceBitmapMetadataWriter photoMeta = decoder.Frames[0].CreateInPlaceBitmapMetadataWriter();
-
-            ChangeValue(photoMeta, element, value);
-
             try
             {
-                if (photoMeta.TrySave())
-                    success = true;
-                else
-                    success = false;
-            }
-            catch (Exception e)
-            {
-                Trace.WriteLine(e.Message);
-            }
+                BitmapDecoder decoder = BitmapDecoder.Create(stream,
+                                                 BitmapCreateOptions.None,
+                                                 BitmapCacheOption.Default);
+                InPlaceBitmapMetadataWriter photoMeta = decoder.Frames[0].CreateInPlaceBitmapMetadataWriter();
 
-            stream.Close();
+                ChangeValue(photoMeta, element, value);
+
+                try
+                {
+                    if (photoMeta.TrySave())
+                        success = true;
+                    else
+                        success = false;
+                }
+                catch (Exception e)
+                {
+                    Trace.WriteLine(e.Message);
+                }
+            }
+            finally
+            {
+                stream.Close();
+            }
             return success;
         }
 
         /// <summary>
         /// Re-encodes the photo into temp.jpg beside it, with padding so later in-place edits have
-        /// room. For a non-JPEG it returns without writing temp.jpg.
+        /// room. For a non-JPEG it returns false without writing temp.jpg. The stream is closed
+        /// however it ends.
         /// </summary>
-        private void EditFullCopy(string element, object value)
+        private bool EditFullCopy(string element, object value)
         {
             FileStream stream = File.Open(path, FileMode.Open, FileAccess.ReadWrite);
-
-            BitmapCreateOptions createOptions = BitmapCreateOptions.PreservePixelFormat | BitmapCreateOptions.IgnoreColorProfile;
-
-            BitmapDecoder photoDecoder = BitmapDecoder.Create(stream, createOptions, BitmapCacheOption.Default);
-
-            if (!photoDecoder.CodecInfo.FileExtensions.Contains("jpg"))
+            try
             {
-                Trace.WriteLine("The file you passed in is not a JPEG.");
-                return;
+                BitmapCreateOptions createOptions = BitmapCreateOptions.PreservePixelFormat | BitmapCreateOptions.IgnoreColorProfile;
+
+                BitmapDecoder photoDecoder = BitmapDecoder.Create(stream, createOptions, BitmapCacheOption.Default);
+
+                if (!photoDecoder.CodecInfo.FileExtensions.Contains("jpg"))
+                {
+                    Trace.WriteLine("The file you passed in is not a JPEG.");
+                    return false;
+                }
+
+                JpegBitmapEncoder photoEncoder = new JpegBitmapEncoder();
+
+                // The decoded frame's metadata is read-only, so a clone is edited instead.
+                BitmapMetadata photoMeta = photoDecoder.Frames[0].Metadata.Clone() as BitmapMetadata;
+
+                // Set padding for more metadata space
+                photoMeta.SetQuery("/app1/ifd/PaddingSchema:Padding", paddingAmount);
+                // Padding of paddingAmount is reserved in the IFD, EXIF and XMP blocks alike.
+                photoMeta.SetQuery("/app1/ifd/exif/PaddingSchema:Padding", paddingAmount);
+                photoMeta.SetQuery("/xmp/PaddingSchema:Padding", paddingAmount);
+
+                ChangeValue(photoMeta, element, value);
+
+                // Create the new photo and copy the thumbnail and color data from the 
+                // original to preserve those features exactly 
+                BitmapFrame photoFrame = BitmapFrame.Create(photoDecoder.Frames[0],
+                                                            photoDecoder.Frames[0].Thumbnail,
+                                                            photoMeta,
+                                                            photoDecoder.Frames[0].ColorContexts);
+
+                photoEncoder.Frames.Add(photoFrame);
+
+                // The fixed name means any existing temp.jpg in that folder is overwritten.
+                using (Stream tmpStream = File.Open(System.IO.Path.GetDirectoryName(path) + "\\temp.jpg", FileMode.Create, FileAccess.ReadWrite))
+                {
+                    photoEncoder.Save(tmpStream);
+                }
+
+                return true;
             }
-
-            JpegBitmapEncoder photoEncoder = new JpegBitmapEncoder();
-
-            // The decoded frame's metadata is read-only, so a clone is edited instead.
-            BitmapMetadata photoMeta = photoDecoder.Frames[0].Metadata.Clone() as BitmapMetadata;
-
-            // Set padding for more metadata space
-            photoMeta.SetQuery("/app1/ifd/PaddingSchema:Padding", paddingAmount);
-            // Padding of paddingAmount is reserved in the IFD, EXIF and XMP blocks alike.
-            photoMeta.SetQuery("/app1/ifd/exif/PaddingSchema:Padding", paddingAmount);
-            photoMeta.SetQuery("/xmp/PaddingSchema:Padding", paddingAmount);
-
-            ChangeValue(photoMeta, element, value);
-
-            // Create the new photo and copy the thumbnail and color data from the 
-            // original to preserve those features exactly 
-            BitmapFrame photoFrame = BitmapFrame.Create(photoDecoder.Frames[0],
-                                                        photoDecoder.Frames[0].Thumbnail,
-                                                        photoMeta,
-                                                        photoDecoder.Frames[0].ColorContexts);
-
-            photoEncoder.Frames.Add(photoFrame);
-
-            // The fixed name means any existing temp.jpg in that folder is overwritten.
-            using (Stream tmpStream = File.Open(System.IO.Path.GetDirectoryName(path) + "\\temp.jpg", FileMode.Create, FileAccess.ReadWrite))
+            finally
             {
-                photoEncoder.Save(tmpStream);
+                // The source stream must stay open until Save has read the frame from it.
+                stream.Close();
             }
-
-            // The source stream must stay open until Save has read the frame from it.
-            stream.Close();
-
         }
 
         /// <summary>
@@ -335,7 +347,8 @@ namespace TagFlo
             if (!success)
             {
                 Trace.WriteLine("Edit inplace failed on file");
-                EditFullCopy(element, value);
+                if (!EditFullCopy(element, value))
+                    return;
                 // The delete must come first because File.Move will not overwrite an existing
                 // target.
                 if (File.Exists(path))

@@ -27,6 +27,7 @@ namespace TagFlo
         PhotoDBEntities photoEntities;
         Queue<MetaDataWorkItem> work;
         MainWindow parent;
+        volatile bool finishing;
 
         public event EventHandler TagsChanged;
 
@@ -276,27 +277,22 @@ namespace TagFlo
 
                 if (decoder.Frames[0] != null)
                 {
-                    if (decoder.Frames[0].Metadata != null)
-                    {
-                        // Frozen metadata from a decoder cannot be changed, so an editable clone
-                        // is made.
-                        BitmapMetadata m = decoder.Frames[0].Metadata.Clone() as BitmapMetadata;
-                        m.SetQuery("/app1/ifd/PaddingSchema:Padding", paddingAmount);
-                        m.SetQuery("/app1/ifd/exif/PaddingSchema:Padding", paddingAmount);
-                        m.SetQuery("/xmp/PaddingSchema:Padding", paddingAmount);
+                    // Frozen metadata from a decoder cannot be changed, so an editable clone
+                    // is made; a frame without metadata gets a new JPEG block.
+                    BitmapMetadata m = decoder.Frames[0].Metadata != null ? decoder.Frames[0].Metadata.Clone() as BitmapMetadata : new BitmapMetadata("jpg");
+                    m.SetQuery("/app1/ifd/PaddingSchema:Padding", paddingAmount);
+                    m.SetQuery("/app1/ifd/exif/PaddingSchema:Padding", paddingAmount);
+                    m.SetQuery("/xmp/PaddingSchema:Padding", paddingAmount);
 
-                        ChangeValue(m, element, value);
+                    ChangeValue(m, element, value);
 
-                        // Passing the original thumbnail and color contexts keeps them in the new
-                        // file.
-                        encoder.Frames.Add(BitmapFrame.Create(decoder.Frames[0],
-                            decoder.Frames[0].Thumbnail, m,
-                            decoder.Frames[0].ColorContexts));
-                        // Closes the source now so the file is free to be truncated below. A file
-                        // without metadata keeps its stream open, and the encoder has no frames
-                        // then.
-                        sourceImage.Close();
-                    }
+                    // Passing the original thumbnail and color contexts keeps them in the new
+                    // file.
+                    encoder.Frames.Add(BitmapFrame.Create(decoder.Frames[0],
+                        decoder.Frames[0].Thumbnail, m,
+                        decoder.Frames[0].ColorContexts));
+                    // Closes the source now so the file is free to be truncated below.
+                    sourceImage.Close();
                 }
 
                 // open the new file
@@ -332,8 +328,9 @@ namespace TagFlo
         }
 
         /// <summary>
-        /// Runs forever on the calling thread, polling about once a second. Items are taken one at
-        /// a time under the lock so AddWork can enqueue at the same time.
+        /// Runs on the calling thread until Finish is called and the queue is empty, polling about
+        /// once a second. Items are taken one at a time under the lock so AddWork can enqueue at
+        /// the same time.
         /// </summary>
         public void DoWork()
         {
@@ -352,15 +349,32 @@ namespace TagFlo
                             item = work.Dequeue();
                         }
 
-                        // item.Value must be non-null, or ToString throws and stops the loop.
-                        Trace.WriteLine("Path: " + item.ID + " MetaData: " + item.MetaData + " Value: " + item.Value.ToString());
+                        // A failed edit is logged and skipped, so later queued edits still run.
+                        try
+                        {
+                            Trace.WriteLine("Path: " + item.ID + " MetaData: " + item.MetaData + " Value: " + item.Value.ToString());
 
-                        Edit(item.ID, item.MetaData, item.Value);
+                            Edit(item.ID, item.MetaData, item.Value);
+                        }
+                        catch (Exception e)
+                        {
+                            Trace.WriteLine("Error editing metadata of photo " + item.ID + ": " + e.Message);
+                        }
                         Thread.Sleep(10);
                     }
                 }
+                if (finishing && work.Count == 0)
+                    return;
                 Thread.Sleep(1000);
             }
+        }
+
+        /// <summary>
+        /// Lets DoWork return once the queued edits are written.
+        /// </summary>
+        public void Finish()
+        {
+            finishing = true;
         }
         
         /// <summary>

@@ -43,9 +43,9 @@ namespace TagFlo
                     case "is":
                         return "(Path IN (SELECT Path FROM TagTable WHERE Tag LIKE '" + EscapeValue(filterSetting.FilterValue) + "'))";
                     case "contains":
-                        return "(Path IN (SELECT Path FROM TagTable WHERE Tag LIKE '" + EscapeValue(filterSetting.FilterValue) + "'))";
+                        return "(Path IN (SELECT Path FROM TagTable WHERE Tag LIKE '%" + EscapeValue(filterSetting.FilterValue) + "%'))";
                     case "doesn't contain":
-                        return "(Path NOT IN (SELECT Path FROM TagTable WHERE Tag LIKE '" + EscapeValue(filterSetting.FilterValue) + "'))";
+                        return "(Path NOT IN (SELECT Path FROM TagTable WHERE Tag LIKE '%" + EscapeValue(filterSetting.FilterValue) + "%'))";
                     case "starts with":
                         return "(Path IN (SELECT Path FROM TagTable WHERE Tag LIKE '" + EscapeValue(filterSetting.FilterValue) + "%'))";
                     case "ends with":
@@ -66,9 +66,9 @@ namespace TagFlo
                 switch (filterClause)
                     {
                         case "contains":
-                            return "( " + filterSetting.ColumnName + " LIKE '" + EscapeValue(filterSetting.FilterValue) + "')";
+                            return "( " + filterSetting.ColumnName + " LIKE '%" + EscapeValue(filterSetting.FilterValue) + "%')";
                         case "doesn't contain":
-                            return "( " + filterSetting.ColumnName + " NOT LIKE '" + EscapeValue(filterSetting.FilterValue) + "')";
+                            return "( " + filterSetting.ColumnName + " NOT LIKE '%" + EscapeValue(filterSetting.FilterValue) + "%')";
                         case "starts with":
                             return "( " + filterSetting.ColumnName + " LIKE '" + EscapeValue(filterSetting.FilterValue) + "%')";
                         case "ends with":
@@ -323,7 +323,7 @@ namespace TagFlo
                 switch (filterSetting.FilterComparison)
                 {
                     case "is":
-                        photoFilter = PredicateBuilder.And(photoFilter, p => p.DateTaken.Value.Month == month);
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.DateTaken.HasValue && p.DateTaken.Value.Month == month);
                         break;
                 }
 
@@ -337,7 +337,7 @@ namespace TagFlo
                 switch (filterSetting.FilterComparison)
                 {
                     case "is":
-                        photoFilter = PredicateBuilder.And(photoFilter, p => p.DateTaken.Value.Day == day);
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.DateTaken.HasValue && p.DateTaken.Value.Day == day);
                         break;
                 }
 
@@ -351,7 +351,7 @@ namespace TagFlo
                 switch (filterSetting.FilterComparison)
                 {
                     case "is":
-                        photoFilter = PredicateBuilder.And(photoFilter, p => p.DateTaken.Value.Year == year);
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.DateTaken.HasValue && p.DateTaken.Value.Year == year);
                         break;
                 }
 
@@ -387,13 +387,15 @@ namespace TagFlo
 
                 switch (filterSetting.FilterComparison)
                 {
-                    // A photo contains a tag when the tag is one of its own, as with "is".
                     case "is":
-                    case "contains":
                         photoFilter = PredicateBuilder.And(photoFilter, p => p.Tags.Any(t => t.TagName == tag));
                         break;
+                    // A photo contains a word when one of its tags holds it.
+                    case "contains":
+                        photoFilter = PredicateBuilder.And(photoFilter, p => p.Tags.Any(t => t.TagName.Contains(tag)));
+                        break;
                     case "doesn't contain":
-                        photoFilter = PredicateBuilder.And(photoFilter, p => !p.Tags.Any(t => t.TagName == tag));
+                        photoFilter = PredicateBuilder.And(photoFilter, p => !p.Tags.Any(t => t.TagName.Contains(tag)));
                         break;
                     case "starts with":
                         photoFilter = PredicateBuilder.And(photoFilter, p => p.Tags.Any(t => t.TagName.StartsWith(tag)));
@@ -438,6 +440,9 @@ namespace TagFlo
                 // A photo without the value matches only "doesn't contain", "is empty" and "is not".
                 var isNull = Expression.Equal(propertyMemberExpression, Expression.Constant(null, typeof(string)));
                 var notNull = Expression.NotEqual(propertyMemberExpression, Expression.Constant(null, typeof(string)));
+                // Strings have no relational operators, so those comparisons go through
+                // String.Compare.
+                var compare = Expression.Call(typeof(String), "Compare", null, propertyMemberExpression, propertyConstant);
                 switch (filterSetting.FilterComparison)
                 {
                     case "contains":
@@ -459,16 +464,16 @@ namespace TagFlo
                         binaryExpression = Expression.AndAlso(notNull, Expression.NotEqual(propertyMemberExpression, Expression.Constant("")));
                         break;
                     case "is greater than":
-                        binaryExpression = Expression.GreaterThan(propertyMemberExpression, propertyConstant);
+                        binaryExpression = Expression.AndAlso(notNull, Expression.GreaterThan(compare, Expression.Constant(0)));
                         break;
                     case "is less than":
-                        binaryExpression = Expression.LessThan(propertyMemberExpression, propertyConstant);
+                        binaryExpression = Expression.AndAlso(notNull, Expression.LessThan(compare, Expression.Constant(0)));
                         break;
                     case "is greater than or equal to":
-                        binaryExpression = Expression.GreaterThanOrEqual(propertyMemberExpression, propertyConstant);
+                        binaryExpression = Expression.AndAlso(notNull, Expression.GreaterThanOrEqual(compare, Expression.Constant(0)));
                         break;
                     case "is less than or equal to":
-                        binaryExpression = Expression.LessThanOrEqual(propertyMemberExpression, propertyConstant);
+                        binaryExpression = Expression.AndAlso(notNull, Expression.LessThanOrEqual(compare, Expression.Constant(0)));
                         break;
                     case "is not":
                         binaryExpression = Expression.NotEqual(propertyMemberExpression, propertyConstant);
@@ -676,7 +681,7 @@ namespace TagFlo
                     {
                         filter = filterItem;
                     }
-                    else
+                    else if (filterItem != "")
                     {
                         filter = filter + " AND " + filterItem;
                     }

@@ -137,6 +137,7 @@ namespace TagFlo
         {
             InitializeComponent();
             PreviewMouseLeftButtonDown += new MouseButtonEventHandler(PhotoGrid_PreviewMouseLeftButtonDown);
+            PreviewMouseLeftButtonUp += new MouseButtonEventHandler(PhotoGrid_PreviewMouseLeftButtonUp);
             PreviewMouseMove += new MouseEventHandler(PhotoGrid_PreviewMouseMove);
             PreviewDragOver += new DragEventHandler(PhotoGrid_PreviewDragOver);
             PreviewDrop += new DragEventHandler(PhotoGrid_PreviewDrop);
@@ -191,6 +192,11 @@ namespace TagFlo
 
             m_IsDown = true;
             m_StartPoint = e.GetPosition(this);
+        }
+
+        private void PhotoGrid_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            m_IsDown = false;
         }
 
         /// <summary>

@@ -28,6 +28,7 @@ namespace TagFlo
         /// </summary>
         protected override void OnItemsChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
+            base.OnItemsChanged(e);
             if (this.Items.Count > 0)
                 this.SelectedIndex = 0;
 
@@ -89,7 +90,8 @@ namespace TagFlo
 
                     var largeImageHeight = parent.RowDefinitions[0].ActualHeight;
 
-                    image.Source = ResizeImage(photoPath, image.ActualWidth, image.ActualHeight);
+                    // A photo whose file was moved or deleted shows no large image.
+                    image.Source = File.Exists(photoPath) ? ResizeImage(photoPath, image.ActualWidth, image.ActualHeight) : null;
                 }
             }
         }

@@ -69,8 +69,9 @@ namespace TagFlo
 
             Binding b2 = new Binding();
             // Binds each child to the first result column, so the SELECT must return the grouped
-            // value as its first column.
-            b2.Path = new PropertyPath(this.treeItemDataTable.Columns[0].ColumnName);
+            // value as its first column. A failed query leaves no columns, and then the selected
+            // column's name is used.
+            b2.Path = new PropertyPath(this.treeItemDataTable.Columns.Count > 0 ? this.treeItemDataTable.Columns[0].ColumnName : _table);
             b2.Mode = BindingMode.OneWay;
 
             // Values for these metadata columns are shown through a converter; any other name

@@ -126,6 +126,9 @@ namespace TagFlo
 
         private void RemoveButton_Click(object sender, RoutedEventArgs e)
         {
+            // Nothing is removed until a set is chosen.
+            if (currentSmartSet == null) return;
+
             // The rules view is unbound first, so it never shows filters of a set that is being
             // deleted.
             RulesListView.DataContext = null;

@@ -70,11 +70,12 @@ namespace TagFlo.Views
 
         /// <summary>
         /// The image is decoded at the current size of LargeImage, so after the viewer is resized
-        /// it stays at the old decode size until it is loaded again.
+        /// it stays at the old decode size until it is loaded again. A photo whose file was moved
+        /// or deleted shows no image.
         /// </summary>
         public void LoadImage(string path)
         {
-            LargeImage.Source = ResizeImage(path, LargeImage.ActualWidth, LargeImage.ActualHeight);
+            LargeImage.Source = File.Exists(path) ? ResizeImage(path, LargeImage.ActualWidth, LargeImage.ActualHeight) : null;
         }
 
         /// <summary>

@@ -493,7 +493,7 @@ namespace TagFlo.Views
             fs.FilterValue = PathChild(h).TrimStart(new char[] { ',' });   
             fs.FilterComparison = "in";
             filters.Add(fs);
-            this.FiltersDescription = "Tag = " + h.Path.FullPath;
+            this.FiltersDescription = "Path = " + h.Path.FullPath;
             this.Filters = filters;
         }
 

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using System;
 
@@ -102,6 +103,7 @@ namespace TagFlo.Views
 
             FrameworkElementFactory TextFactory = new FrameworkElementFactory(typeof(TextBlock));
             TextFactory.SetValue(TextBlock.ForegroundProperty, System.Windows.Media.Brushes.Blue);
+            TextFactory.SetBinding(TextBlock.TextProperty, new Binding());
 
             
             imageSource = new BitmapImage();

@@ -11,7 +11,8 @@ namespace TagFlo.Tests
 {
     /// <summary>
     /// Rules as the selection panel and smart sets build them, by display name, applied to three
-    /// photos: none has a subject, "b" lacks its title and ISO speed, "c" its rating and comment.
+    /// photos: none has a subject, "b" lacks its title and ISO speed, "c" its rating, comment and
+    /// camera model.
     /// Tag, photo set and folder rules go through Entity Framework's relationships, which load
     /// every type of the program, WPF's among them, so they can't run here.
     /// </summary>
@@ -81,6 +82,7 @@ namespace TagFlo.Tests
         [Fact]
         public void DateRulesSelectTheDay()
         {
+            photos.Add("d", Photo.CreatePhoto("d.jpg", @"C:\Photos\d.jpg", 4));
             Assert.Equal("a", Filter(Rule("Day", "is", "5"), Rule("Month", "is", "3"), Rule("Year", "is", "2012")));
             Assert.Equal("a c", Filter(Rule("Year", "is", "2012")));
         }
@@ -97,9 +99,18 @@ namespace TagFlo.Tests
         [InlineData("Comment", "is empty", "", "a c")]
         [InlineData("Subject", "is not empty", "", "")]
         [InlineData("Camera Model", "starts with", "Z", "b")]
+        [InlineData("Camera Model", "is less than", "Y", "a")]
         public void TextRulesTreatAMissingValueAsEmpty(string name, string comparison, string value, string expected)
         {
             Assert.Equal(expected, Filter(Rule(name, comparison, value)));
+        }
+
+        [Fact]
+        public void SqlRulesMatchPartsAndSkipEmptyPieces()
+        {
+            PhotoFilter photoFilter = (PhotoFilter)FormatterServices.GetUninitializedObject(typeof(PhotoFilter));
+            photoFilter.filters = new Collection<FilterSetting> { Rule("Tag", "contains", "sea"), Rule("Title", "is", "Boats"), Rule("Comment", "doesn't contain", "early") };
+            Assert.Equal("(Path IN (SELECT Path FROM TagTable WHERE Tag LIKE '%sea%')) AND ( Comment NOT LIKE '%early%')", photoFilter.BuildFilter());
         }
 
         [Fact]
