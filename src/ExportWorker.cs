@@ -112,7 +112,6 @@ namespace TagFlo
         {
             //Create a byte array of the buffer data 
             byte[] buffer;
-            Uri sp = new Uri(path);
             buffer = File.ReadAllBytes(path);
 
             MemoryStream stream = new MemoryStream(buffer); ;
@@ -120,8 +119,6 @@ namespace TagFlo
 
 
             BitmapImage src = new BitmapImage();
-            double w = frame.Width;
-            double h = frame.Height;
             FileInfo fi = new FileInfo(path);
             Uri TempPath = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);
             FileInfo el = new FileInfo(TempPath.LocalPath);

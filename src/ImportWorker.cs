@@ -255,10 +255,10 @@ namespace TagFlo
                     p.CameraModel = pf.Metadata.CameraModel;
                     // Nullable values throw here when absent, which aborts the rest of the camera
                     // fields and leaves later ones at their defaults.
-                    p.HorizontalResolution = (int)pf.Metadata.HorizontalResolution.Value;
-                    p.VerticalResolution = (int)pf.Metadata.VerticalResolution.Value;
+                    p.HorizontalResolution = pf.Metadata.HorizontalResolution.Value;
+                    p.VerticalResolution = pf.Metadata.VerticalResolution.Value;
                     p.ExposureTime = (int)pf.Metadata.ExposureTime;
-                    p.ExposureCompensation = (int)pf.Metadata.ExposureCompensation.Value;
+                    p.ExposureCompensation = pf.Metadata.ExposureCompensation.Value;
                     p.LensAperture = (int)pf.Metadata.LensAperture;
                     p.FocalLength = (int)pf.Metadata.FocalLength;
                     p.IsoSpeed = (int)pf.Metadata.IsoSpeed;

@@ -1013,7 +1013,6 @@ namespace TagFlo
 		private void MetaData_PreviewKeyDown(Object sender, KeyEventArgs e)
 		{
 			TextBox box = (TextBox)sender;
-			String name = box.Name;
 			if (e.Key == Key.Return)
 			{
 				// Empty text is never queued, so a title, subject or comment cannot be cleared
@@ -1029,7 +1028,6 @@ namespace TagFlo
 		public void MetaData_LostKeyboardFocus(Object sender, KeyboardFocusChangedEventArgs e)
 		{
 			TextBox box = (TextBox)sender;
-			String name = box.Name;
 			{
 				if (box.Text.Length > 0)
 				{

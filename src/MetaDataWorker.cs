@@ -200,7 +200,7 @@ namespace TagFlo
                     break;
                 case "Rating":
                     // Unboxes as short first, since a boxed short cannot be cast straight to int.
-                    meta.Rating = (int)((short)value);
+                    meta.Rating = (short)value;
                     break;
             }
         }

@@ -47,7 +47,7 @@ namespace TagFlo
             BitmapEncoder encoder = new JpegBitmapEncoder();
 
             MemoryStream ms = new MemoryStream();
-            encoder.Frames.Add(BitmapFrame.Create(thumbnail as BitmapSource));
+            encoder.Frames.Add(BitmapFrame.Create(thumbnail));
             encoder.Save(ms);
             ms.Seek(0, System.IO.SeekOrigin.Begin);
             data = new byte[(Int32)ms.Length];
@@ -83,9 +83,8 @@ namespace TagFlo
                 System.IO.File.Delete(path);
                 System.IO.File.Move(System.IO.Path.GetDirectoryName(path) + "\\temp.jpg", path);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
             }
         }
 

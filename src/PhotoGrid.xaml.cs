@@ -146,11 +146,6 @@ namespace TagFlo
 
         private void PhotoItemMenuEdit_Click(object sender, RoutedEventArgs e)
         {
-            MenuItem mi = (MenuItem)sender;
-            ContextMenu cm = (ContextMenu)mi.Parent;
-
-           
-
             Photo d = (Photo)this.SelectedItem;
             string s = d.FullFilename;
             ProcessStartInfo p = new ProcessStartInfo(s);
@@ -170,9 +165,6 @@ namespace TagFlo
 
         private void PhotoItemMenuOpen_Click(object sender, RoutedEventArgs e)
         {
-            MenuItem mi = (MenuItem)sender;
-            ContextMenu cm = (ContextMenu)mi.Parent;
-
             Photo d = (Photo)this.SelectedItem;
             string s = d.FullFilename;
 
@@ -272,8 +264,6 @@ namespace TagFlo
             {
                 return;
             }
-
-            Point p = e.GetPosition(this);
 
             e.Handled = true;
         }

@@ -86,10 +86,6 @@ namespace TagFlo
 
                     var image = (Image)this.Template.FindName("LargeImage", this);
 
-                    var parent = (Grid)this.Template.FindName("PhotoScrollerGrid", this);
-
-                    var largeImageHeight = parent.RowDefinitions[0].ActualHeight;
-
                     // A photo whose file was moved or deleted shows no large image.
                     image.Source = File.Exists(photoPath) ? ResizeImage(photoPath, image.ActualWidth, image.ActualHeight) : null;
                 }

@@ -28,7 +28,6 @@ namespace TagFlo
 
                 else
                 {
-                    String testtype = value.GetType().ToString();
                     rate =System.Convert.ToInt16(value);
                 }
                 

@@ -447,8 +447,6 @@ namespace TagFlo.Views
         {
             if (SelectedItem.GetType() == typeof(string))
             {
-                SmartSetFilter sFilter = new SmartSetFilter();
-
                 FilterSetting fs;
                 Collection<FilterSetting> filters = new Collection<FilterSetting>();
                 SelectionPanelItem selectedHeader = (SelectionPanelItem)sender;
@@ -483,7 +481,6 @@ namespace TagFlo.Views
         {
             // Selecting the Path header itself selects no folder.
             if (SelectedItem.GetType() != typeof(HierarchyPath)) return;
-            SmartSetFilter sFilter = new SmartSetFilter();
             FilterSetting fs;
             Collection<FilterSetting> filters = new Collection<FilterSetting>();
 
@@ -500,7 +497,6 @@ namespace TagFlo.Views
         void TagSelected(object sender, RoutedEventArgs e)
         {
             
-            SmartSetFilter sFilter = new SmartSetFilter();
             FilterSetting fs;
             Collection<FilterSetting> filters = new Collection<FilterSetting>();
             fs = new FilterSetting("Tag");
@@ -515,7 +511,6 @@ namespace TagFlo.Views
         {
             if (SelectedItem.GetType() == typeof(string))
             {
-                SmartSetFilter sFilter = new SmartSetFilter();
                 string selectedSmartSet = (string)SelectedItem;
                 // First() throws if no smart set has this name. When names are duplicated,
                 // whichever matching row comes first is used.
