@@ -120,9 +120,9 @@ namespace TagFlo
 
             BitmapImage src = new BitmapImage();
             FileInfo fi = new FileInfo(path);
-            Uri TempPath = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);
-            FileInfo el = new FileInfo(TempPath.LocalPath);
-            String FilterFilename = el.DirectoryName + "\\" + fi.Name;
+            Uri codeBase = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);
+            FileInfo executable = new FileInfo(codeBase.LocalPath);
+            String resizedFilename = executable.DirectoryName + "\\" + fi.Name;
 
         
 
@@ -154,7 +154,7 @@ namespace TagFlo
 
                 // Frozen so the bitmap can be encoded independently of the thread that created it.
                 src.Freeze();
-                using (FileStream fss = new FileStream(FilterFilename, FileMode.Create))
+                using (FileStream fss = new FileStream(resizedFilename, FileMode.Create))
                 {
                     BitmapEncoder e = new JpegBitmapEncoder();
                     e.Frames.Add(BitmapFrame.Create(src));
@@ -168,7 +168,7 @@ namespace TagFlo
                 String s = ex.Message;
                 throw;
             }
-            return FilterFilename;
+            return resizedFilename;
 
         }
         /// <summary>
@@ -178,8 +178,8 @@ namespace TagFlo
         /// </summary>
         private void FlickrExport(Photo p, Int32 maxEdge)
         {
-            String IP = p.FullFilename;
-            String filename = ResizePhoto(IP, maxEdge);
+            String photoPath = p.FullFilename;
+            String filename = ResizePhoto(photoPath, maxEdge);
             FileInfo fi = new FileInfo(filename);
             string title = p.Title;
             string description = p.Subject;

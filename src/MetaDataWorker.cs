@@ -110,24 +110,24 @@ namespace TagFlo
                     OnTagsChanged(EventArgs.Empty);
                     break;
                 case "Title":
-                    string nT = (string)value;
+                    string newTitle = (string)value;
 
-                    photo.Title = nT;
-                    dbPhoto.Title = nT;
+                    photo.Title = newTitle;
+                    dbPhoto.Title = newTitle;
                     photoEntities.SaveChanges();
                     break;
                 case "Subject":
-                    string nS = (string)value;
+                    string newSubject = (string)value;
 
-                    photo.Subject = nS;
-                    dbPhoto.Subject = nS;
+                    photo.Subject = newSubject;
+                    dbPhoto.Subject = newSubject;
                     photoEntities.SaveChanges();
                     break;
                 case "Comment":
-                    string nC = (string)value;
+                    string newComment = (string)value;
 
-                    photo.Comment = nC;
-                    dbPhoto.Comment = nC;
+                    photo.Comment = newComment;
+                    dbPhoto.Comment = newComment;
                     photoEntities.SaveChanges();
                     break;
                 case "Rating":

@@ -93,13 +93,13 @@ namespace TagFlo
             BitmapCreateOptions bmo = BitmapCreateOptions.PreservePixelFormat | BitmapCreateOptions.IgnoreColorProfile;
             using (Stream outs = File.Open(filename, FileMode.Open, FileAccess.Read))
             {
-                BitmapDecoder enc = BitmapDecoder.Create(
+                BitmapDecoder decoder = BitmapDecoder.Create(
                     outs,
                     bmo,
                     BitmapCacheOption.None);
                 JpegBitmapEncoder towrite = new JpegBitmapEncoder();
                 towrite.Rotation = rotate;
-                towrite.Frames.Add((BitmapFrame)enc.Frames[0].Clone());
+                towrite.Frames.Add((BitmapFrame)decoder.Frames[0].Clone());
                 outs.Close();
                 using (Stream s = File.Open(filename, FileMode.OpenOrCreate, FileAccess.Write))
                 {
