@@ -734,7 +734,7 @@ namespace TagFlo
 		{
 			//empty out the tagSetcollection, so that no set chosen leaves no buttons and no keys
 			tagSetList.Clear();
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < tagInputBindings.Length; i++)
                 InputBindings.Remove(tagInputBindings[i]);
 			if (TagSetComboBox.SelectedItem != null)
 			{
@@ -750,9 +750,9 @@ namespace TagFlo
                         string name = t.TagName;
                         if (name.Length > 0)
                         {
-                            String functionName = cnt < 12 ? "F" + (cnt + 1).ToString() : "";
+                            String functionName = cnt < tagInputBindings.Length ? "F" + (cnt + 1).ToString() : "";
                             tagSetList.Add(name, functionName);
-                            if (cnt < 12)
+                            if (cnt < tagInputBindings.Length)
                             {
                                 tagInputBindings[cnt].CommandParameter = name;
                                 InputBindings.Add(tagInputBindings[cnt]);
@@ -851,7 +851,7 @@ namespace TagFlo
 			// Stars up to and including the hovered one are checked and the rest are cleared.
 			// eventPos is set only after the check, so the hovered star counts as checked. For
 			// example, hovering the third star checks indices 0 to 2.
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < buttonStars.Length; i++)
 			{
 				if (eventPos == -1)
 					buttonStars[i].IsChecked = true;
@@ -869,7 +869,7 @@ namespace TagFlo
 			{
 				Photo p = (Photo)PhotoListBox.SelectedItem;
 
-				for (int i = 0; i < 5; i++)
+				for (int i = 0; i < buttonStars.Length; i++)
 				{
                     if (buttonStars[i] != null)
                     {
@@ -886,7 +886,7 @@ namespace TagFlo
 			{
 				// Not null-guarded like the branch above. This relies on ButtonStars_Create having
 				// run in OnInit before any selection change.
-				for (int i = 0; i < 5; i++)
+				for (int i = 0; i < buttonStars.Length; i++)
 					buttonStars[i].IsChecked = false;
 			}
 		}
@@ -912,7 +912,7 @@ namespace TagFlo
 		{
 			starStack.Children.Clear();
 
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < buttonStars.Length; i++)
 			{
 				buttonStars[i] = new ToggleButton();
 				buttonStars[i].Width = 22;
@@ -928,7 +928,7 @@ namespace TagFlo
 			short rating = 0;
 
 			ToggleButton clickedButton = (ToggleButton)sender;
-			for (short i = 0; i < 5; i++)
+			for (short i = 0; i < buttonStars.Length; i++)
 			{
 				// The clicked star is forced on, because the click has just toggled it. The rating
 				// is the count of checked stars, which the hover handler has set to the clicked
